@@ -108,7 +108,9 @@ public static class Scenes {
 		GameObject body = Make(name + " Body", car.GoyangMobil, Vector3.zero);
 		body.tag = "ManualCar";
 		body.AddComponent<Renderer>();
-		body.AddComponent<Rigidbody>().mass = 20;
+		Rigidbody rigidbody = body.AddComponent<Rigidbody>();
+		rigidbody.mass = 20;
+		rigidbody.drag = 0.05f;
 		ManualCar manual = body.AddComponent<ManualCar>();
 		GameObject anim = Make("Car Anim", car.GoyangMobil, Vector3.zero);
 		anim.tag = "AnimCar";

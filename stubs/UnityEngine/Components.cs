@@ -101,6 +101,7 @@ namespace UnityEngine {
 
 	public class Rigidbody : Component {
 		public float mass = 1;
+		public float drag;
 		public Vector3 velocity;
 	}
 }

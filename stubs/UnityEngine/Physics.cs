@@ -1,8 +1,9 @@
 // Stand-in of the Unity engine's physics.
 // Triggers: box colliders that start to overlap call OnTriggerEnter on both objects' behaviours.
 // Wheels, each fixed step: a wheel's motor torque speeds its rigidbody (the nearest one up its parents)
-// along the body's forward by torque / (radius * mass) per second; then each wheel's rpm is that
-// forward speed over its circumference, per minute. No body is moved by it.
+// along the body's forward by torque / (radius * mass) per second, and each body's drag takes
+// drag * velocity per second off; then each wheel's rpm is that forward speed over its
+// circumference, per minute. No body is moved by it.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -34,6 +35,7 @@ namespace UnityEngine {
 				if (body != null)
 					body.velocity += body.transform.rotation * Vector3.forward * (w.motorTorque / (w.radius * body.mass) * Time.deltaTime);
 			}
+			foreach (Rigidbody body in Active<Rigidbody>()) body.velocity *= 1 - body.drag * Time.deltaTime;
 			foreach (WheelCollider w in wheels) {
 				Rigidbody body = Body(w.transform);
 				float speed = body == null ? 0 : Vector3.Dot(body.velocity, body.transform.rotation * Vector3.forward);
