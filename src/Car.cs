@@ -132,7 +132,9 @@ public class Car : MonoBehaviour {
 		{
 		case Stage.GS.Gameplay :
 			//mesin
-			NOSSound.volume = 1;
+			NOSSound.volume = Stage.SFXVolume;
+			GearShift.volume = Stage.SFXVolume;
+			CarCrash.volume = Stage.SFXVolume;
 
 			// Pitch eases toward 2 but each gear shifts once it passes 1.7 and drops back. Gear 0
 			// at 1.75 becomes 0.9 in gear 1. Each higher gear eases more slowly, and gear 6 never
@@ -447,14 +449,14 @@ public class Car : MonoBehaviour {
 			if(!isNOS)
 			{
 				NOSSound.Stop();
-				CarSound.volume = 0.7f;
+				CarSound.volume = 0.7f * Stage.SFXVolume;
 				NOS1.SetActive(false);
 				NOS2.SetActive(false);
 				Kamera.GetComponent<MotionBlur>().blurAmount = 0f;
 			}
 			if(isNOS)
 			{
-				CarSound.volume = 0.3f;
+				CarSound.volume = 0.3f * Stage.SFXVolume;
 				if(!NOSSound.isPlaying)
 				{
 					NOSSound.Play();
@@ -480,8 +482,8 @@ public class Car : MonoBehaviour {
 			//end of NOS Fitur
 			break;
 		
-		// Volumes are muted here. Gameplay sets the NOS volume back to 1 every frame, and the NOS
-		// branch restores the engine volume.
+		// Volumes are muted here. Gameplay sets the NOS volume back to the SFX volume every frame, and
+		// the NOS branch restores the engine volume.
 		case Stage.GS.Pause :
 			CarSound.volume = 0f;
 			NOSSound.volume = 0f;

@@ -49,7 +49,7 @@ public class Stage : MonoBehaviour {
 	public static float TotalDistance;
 	int indexSpeedBar;
 	int indexBar;
-	float SFXVolume;
+	public static float SFXVolume;
 	float BGMVolume;
 	float TimerNearMiss;
 	float TimerScore;
@@ -82,6 +82,8 @@ public class Stage : MonoBehaviour {
 		
 		BGM = GameObject.Find("BGM").GetComponent<AudioSource>();
 		BGM.volume = 1;
+		SFXVolume = 1;
+		BGMVolume = BGM.volume;
 		SpeedBar = GameObject.Find("BGSpeed");
 		Alert = GameObject.Find("alert");
 		BGM.Play();
@@ -336,6 +338,10 @@ public class Stage : MonoBehaviour {
 				Application.LoadLevel("MainMenu");
 			}
 			
+			if(GUI.Button (new Rect(465, 580, 350, 55), string.Empty, "btn_option"))
+			{
+				Gamestate = GS.Option;
+			}
 			
 			break;
 		case GS.Option:
@@ -348,6 +354,7 @@ public class Stage : MonoBehaviour {
 			SFXVolume = GUI.HorizontalSlider(new Rect(300,250,650,103), SFXVolume, 0, 1) ;
 			
 			BGMVolume = GUI.HorizontalSlider(new Rect(300,400,650,103), BGMVolume, 0, 1) ;
+			BGM.volume = BGMVolume;
 			
 			if (GUI.Button (new Rect (565, 750, 150, 38), string.Empty, "btn_back"))
 			{
