@@ -14,6 +14,7 @@ public abstract class Play : IDisposable {
 		UnityEngine.Random.seed = 7;
 		Engine.quit = false;
 		Console.SetError(TextWriter.Null);
+		foreach (KeyCode key in Enum.GetValues(typeof(KeyCode))) Input.SetKey(key, false);
 		Scenes.Register();
 	}
 
