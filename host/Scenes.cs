@@ -35,11 +35,8 @@ public static class Scenes {
 		return o;
 	}
 
-	static BoxCollider Box (GameObject o, Vector3 size) {
-		BoxCollider box = o.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = true;
-		return box;
+	static void Box (GameObject o, Vector3 size) {
+		o.AddComponent<BoxCollider>().size = size;
 	}
 
 	static void Sound (string name) {

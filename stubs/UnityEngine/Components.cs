@@ -87,7 +87,6 @@ namespace UnityEngine {
 	public class BoxCollider : Collider {
 		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
-		public bool isTrigger;
 		internal Vector3 min { get { return transform.position + center - size / 2; } }
 		internal Vector3 max { get { return transform.position + center + size / 2; } }
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum KeyCode { None, Escape, Space, N, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { Escape, Space, N, LeftArrow, RightArrow, DownArrow }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
