@@ -132,6 +132,7 @@ public class MainMenu : MonoBehaviour {
 		case GS.Opening :
 			break;
 		case GS.MainMenu :
+			back = false;
 			break;
 		case GS.SelectionScreen :
 			break;
@@ -175,7 +176,8 @@ public class MainMenu : MonoBehaviour {
 			
 			break;
 		case GS.MainMenu :
-			if(Input.GetKeyUp(KeyCode.Escape)){			// Escape Key press = quit
+			// back is set when this frame's Escape has just left another screen, so it does not quit too.
+			if(Input.GetKeyUp(KeyCode.Escape) && !back){			// Escape Key press = quit
 				Application.Quit();
 			}
 
@@ -205,6 +207,7 @@ public class MainMenu : MonoBehaviour {
 			BGCredit.SetActive(false);
 			// back to Title menu
 			if(Input.GetKeyUp(KeyCode.Escape)){			// Escape Key press = back to previous gamestate
+				back = true;
 				Gamestate = GS.MainMenu;
 			}
 			GUI.Label(new Rect(0f, 0f, 271f, 330f), string.Empty, "bg_status");
@@ -269,6 +272,7 @@ public class MainMenu : MonoBehaviour {
 		case GS.Tutorial :
 			// back to Title menu
 			if(Input.GetKeyUp(KeyCode.Escape)){			// Escape Key press = back to previous gamestate
+				back = true;
 				Gamestate = GS.MainMenu;
 			}
 			

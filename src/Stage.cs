@@ -160,10 +160,15 @@ public class Stage : MonoBehaviour {
 			if(!Car.isNOS)
 			{
 				// Outside NOS, speed ramps by 0.1 per frame down to about -25, is held while
-				// braking, and the road moves at that speed.
+				// braking, comes back up to -25 at that rate after a boost, and the road moves at
+				// that speed.
 				if(SpeedEnvi > -25 && !Car.isBrake)
 				{
 					SpeedEnvi -= 0.1f;
+				}
+				else if(SpeedEnvi < -25)
+				{
+					SpeedEnvi = Mathf.Min(SpeedEnvi + 0.1f, -25);
 				}
 			
 				Paket1.transform.position += new Vector3(0 , 0, SpeedEnvi) * Time.deltaTime;

@@ -150,7 +150,8 @@ public class GameplayTests : Play {
 		Assert.InRange(engine.pitch, 1.6f, 2f);
 	}
 
-	// The boost is charged after 30 s of play, lasts 10 s, then charges again.
+	// The boost is charged after 30 s of play, lasts 10 s, then charges again, and the speed comes
+	// back to 250.
 	[Fact]
 	public void J15_NosChargesThenBoostsForTenSeconds () {
 		Race(1);
@@ -185,6 +186,8 @@ public class GameplayTests : Play {
 		Assert.Null(GameObject.Find("NOS1"));
 		Assert.Equal(0f, Get<MotionBlur>("Main Camera").blurAmount);
 		Assert.Equal(0.2f, button.material.color.a);
+		Do("wait 3");
+		Assert.Equal(-25f, Stage.SpeedEnvi);
 	}
 
 	[Fact]

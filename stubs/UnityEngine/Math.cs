@@ -94,6 +94,7 @@ namespace UnityEngine {
 		public static float Atan2 (float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Sqrt (float f) { return (float)System.Math.Sqrt(f); }
 		public static float Abs (float f) { return System.Math.Abs(f); }
+		public static float Min (float a, float b) { return System.Math.Min(a, b); }
 		public static float Round (float f) { return (float)System.Math.Round(f, System.MidpointRounding.ToEven); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp(v, 0, 1); }
