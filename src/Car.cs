@@ -345,6 +345,7 @@ public class Car : MonoBehaviour {
 					{
 						Kamera.animation.Play("NormalToNOS");
 						isNOS = true;
+						canActivatedNOS = false;
 					}
 				}
 

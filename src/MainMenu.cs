@@ -307,7 +307,7 @@ public class MainMenu : MonoBehaviour {
 			BGCredit.SetActive(true);
 			// WaitTime keeps counting while credits show and is reset only on exit, so a click is
 			// accepted only after more than 5 seconds.
-			WaitTime += Time.deltaTime;
+			if(Event.current.type == EventType.Repaint) WaitTime += Time.deltaTime;
 			if(WaitTime > 5.0f && Input.GetMouseButtonUp(0))
 			{
 				WaitTime = 0.0f;

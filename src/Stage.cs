@@ -245,8 +245,8 @@ public class Stage : MonoBehaviour {
 		{
 			Alert.GetComponent<SpriteRenderer>().enabled = Mathf.Sin(Time.time * 30) > 0 ? true : false;
 			// This sits in OnGUI, which can run several times per frame, so the ease toward -38
-			// runs once per GUI event.
-			SpeedEnvi = Mathf.Lerp(SpeedEnvi, -38, 1 * Time.deltaTime);
+			// runs on the repaint event alone, once per frame.
+			if(Event.current.type == EventType.Repaint) SpeedEnvi = Mathf.Lerp(SpeedEnvi, -38, 1 * Time.deltaTime);
 			Speed = 250;
 		}
 		
@@ -313,7 +313,7 @@ public class Stage : MonoBehaviour {
 			{
 				// The near-miss label stays up for 2 seconds of GUI time, then the flag is
 				// cleared.
-				TimerNearMiss += Time.deltaTime;
+				if(Event.current.type == EventType.Repaint) TimerNearMiss += Time.deltaTime;
 				
 				GUI.Label (new Rect (392, 312, 496, 176),string.Empty,"combo");
 				

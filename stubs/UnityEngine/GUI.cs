@@ -32,4 +32,12 @@ namespace UnityEngine {
 			return leftValue + (Input.click.Value.x - screen.x) / screen.width * (rightValue - leftValue);
 		}
 	}
+
+	public enum EventType { Repaint }
+
+	// The stand-in calls OnGUI once a frame, as that frame's repaint event.
+	public class Event {
+		public static readonly Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
 }
