@@ -110,15 +110,15 @@ public class Car : MonoBehaviour {
 
 		// The drivable car is shown and the crash-animation car hidden; a crash swaps them.
 		ManualCar = GameObject.FindGameObjectsWithTag("ManualCar");
-		foreach(GameObject ManualCar in ManualCar)
+		foreach(GameObject manualCar in ManualCar)
 		{
-			ManualCar.renderer.enabled = true;
+			manualCar.renderer.enabled = true;
 		}
 
 		AnimCar = GameObject.FindGameObjectsWithTag("AnimCar");
-		foreach(GameObject AnimCar in AnimCar)
+		foreach(GameObject animCar in AnimCar)
 		{
-			AnimCar.renderer.enabled = false;
+			animCar.renderer.enabled = false;
 		}
 	}
 	
@@ -506,22 +506,22 @@ public class Car : MonoBehaviour {
 	/// </summary>
 	public void CenterOnChildred (Transform aParent)
 	{
-		List<Transform> myList = aParent.Cast<Transform>().ToList();
+		List<Transform> children = aParent.Cast<Transform>().ToList();
 		
 		Vector3 center = Vector3.zero;
 
-		foreach(Transform temp in myList)
+		foreach(Transform child in children)
 		{
-			center += temp.position;
-			temp.parent = null;
+			center += child.position;
+			child.parent = null;
 		}
 
-		center /= myList.Count;
+		center /= children.Count;
 		aParent.position = center;
 
-		foreach(Transform temp in myList)
+		foreach(Transform child in children)
 		{
-			temp.parent = aParent;
+			child.parent = aParent;
 		}
 	}
 

@@ -75,9 +75,9 @@ public class CarColl : MonoBehaviour {
 
 
 			// Plays the crash clip with every state at normal speed.
-			foreach(AnimationState stateup in GameObject.Find("Car Anim").animation)
+			foreach(AnimationState state in GameObject.Find("Car Anim").animation)
 			{
-				stateup.speed = 1;
+				state.speed = 1;
 				GameObject.Find("Car Anim").animation.Play("Nabrak");
 			}
 		}

@@ -229,12 +229,12 @@ public class Stage : MonoBehaviour {
 		
 		GUI.skin = Skin;
 		 
-		Vector3 n;
+		Vector3 scale;
 		float virtualScreenWidth = 1280f;
 		float virtualScreenHeight = 800f;
-		n.x = Screen.width / virtualScreenWidth;
-		n.y = Screen.height / virtualScreenHeight;
-		n.z = 1;
+		scale.x = Screen.width / virtualScreenWidth;
+		scale.y = Screen.height / virtualScreenHeight;
+		scale.z = 1;
 		
 		if(!Car.isNOS)
 		{
@@ -250,7 +250,7 @@ public class Stage : MonoBehaviour {
 			Speed = 250;
 		}
 		
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, n);
+		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, scale);
 		
 		//BG SCORE
 		GUI.Label(new Rect(0,0,444,112), string.Empty, "bg_score");
