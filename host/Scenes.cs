@@ -64,7 +64,7 @@ public static class Scenes {
 		stage.ObjEnd2 = Make("ObjEnd2", null, new Vector3(0, 0, -107.8f));
 		stage.ObjEnd3 = Make("ObjEnd3", null, new Vector3(0, 0, -7.8f));
 		Sound("BGM");
-		GameObject speedBar = Make("BGSpeed", null, new Vector3(0, 0, 0));
+		GameObject speedBar = Make("BGSpeed", null, Vector3.zero);
 		for (int i = 0; i <= 16; i++) Sprite("Bar" + i, speedBar, Vector3.zero);
 		Sprite("alert", null, Vector3.zero);
 

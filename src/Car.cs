@@ -422,7 +422,7 @@ public class Car : MonoBehaviour {
 			//control pc
 			if(canActivatedNOS)
 			{
-				GameObject.Find("NOS").renderer.material.color = new Color(1f, 1f, 1f, 1f);
+				GameObject.Find("NOS").renderer.material.color = Color.white;
 				if(Input.GetKey(KeyCode.N))
 				{
 					Kamera.animation.Play("NormalToNOS");

@@ -155,7 +155,7 @@ public class MainMenu : MonoBehaviour {
 		scale.x = Screen.width / defaultWidth;
 		scale.y = Screen.height / defaultHeight;
 		scale.z = 1;
-		GUI.matrix = Matrix4x4.TRS (new Vector3 (0, 0, 0), Quaternion.identity, scale);
+		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, scale);
 
 		switch (Gamestate){		// Gamestate machine
 		case GS.Opening :

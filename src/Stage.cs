@@ -151,7 +151,7 @@ public class Stage : MonoBehaviour {
 				
 				if(indexRandomX >= 2 && indexRandomX <= 3)
 				{
-					ObstacleOne.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+					ObstacleOne.transform.rotation = Quaternion.identity;
 				}
 				
 				TimerAcak = 0;
@@ -250,7 +250,7 @@ public class Stage : MonoBehaviour {
 			Speed = 250;
 		}
 		
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, scale);
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
 		
 		//BG SCORE
 		GUI.Label(new Rect(0,0,444,112), string.Empty, "bg_score");
