@@ -126,7 +126,7 @@ public class Car : MonoBehaviour {
 	void Update () {
 		Transform KameraCam = GameObject.Find("Main Camera").transform;
 		// Follows the car on x only; camera height and depth stay fixed.
-		KameraCam.position = Vector3.Lerp(GameObject.Find("Main Camera").transform.position, new Vector3(transform.position.x, GameObject.Find("Main Camera").transform.position.y, GameObject.Find("Main Camera").transform.position.z), 5f * Time.deltaTime);
+		KameraCam.position = Vector3.Lerp(KameraCam.position, new Vector3(transform.position.x, KameraCam.position.y, KameraCam.position.z), 5f * Time.deltaTime);
 
 		switch (Stage.Gamestate)
 		{

@@ -61,14 +61,12 @@ public class CarColl : MonoBehaviour {
 			// Switching to Result stops the gameplay branch in Car.Update.
 			Stage.Gamestate = Stage.GS.Result;
 
-			GameObject[] ManualCar = GameObject.FindGameObjectsWithTag("ManualCar");
-			foreach(GameObject manualCar in ManualCar)
+			foreach(GameObject manualCar in GameObject.FindGameObjectsWithTag("ManualCar"))
 			{
 				manualCar.renderer.enabled = false;
 			}
 
-			GameObject[] AnimCar = GameObject.FindGameObjectsWithTag("AnimCar");
-			foreach(GameObject animCar in AnimCar)
+			foreach(GameObject animCar in GameObject.FindGameObjectsWithTag("AnimCar"))
 			{
 				animCar.renderer.enabled = true;
 			}

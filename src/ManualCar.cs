@@ -54,13 +54,13 @@ public class ManualCar : MonoBehaviour {
 // So, since we are only using motorTorque we either enter this condition or the else-one depending on if we are pressing the Down arrow (down = backwards, otherwise forwards)
 if(Input.GetKey(KeyCode.DownArrow))
 {
-colliderRL.motorTorque = (-5)*motorMax;
-colliderRR.motorTorque = (-5)*motorMax;
+colliderRL.motorTorque = -5*motorMax;
+colliderRR.motorTorque = -5*motorMax;
 }
 else
 	{
-	colliderRL.motorTorque = (5)*motorMax;
-	colliderRR.motorTorque = (5)*motorMax;
+	colliderRL.motorTorque = 5*motorMax;
+	colliderRR.motorTorque = 5*motorMax;
 	}
 colliderFR.steerAngle = steerMax * Input.GetAxis("Horizontal");
 colliderFL.steerAngle = steerMax * Input.GetAxis("Horizontal");

@@ -243,7 +243,7 @@ public class Stage : MonoBehaviour {
 		}
 		else
 		{
-			Alert.GetComponent<SpriteRenderer>().enabled = Mathf.Sin(Time.time * 30) > 0 ? true : false;
+			Alert.GetComponent<SpriteRenderer>().enabled = Mathf.Sin(Time.time * 30) > 0;
 			// This sits in OnGUI, which can run several times per frame, so the ease toward -38
 			// runs on the repaint event alone, once per frame.
 			if(Event.current.type == EventType.Repaint) SpeedEnvi = Mathf.Lerp(SpeedEnvi, -38, 1 * Time.deltaTime);
@@ -383,7 +383,7 @@ public class Stage : MonoBehaviour {
 				GUI.Label(new Rect(188, 130, 904, 566), string.Empty, "bg_result");
 				GUI.Label(new Rect(700, 260, 200, 100), string.Empty + ScoreInt,"txt_whitelarge");
 				GUI.Label(new Rect(700, 450, 200, 100), string.Empty + CarColl.combo, "txt_white");
-				GUI.Label(new Rect(700, 390, 200, 100), ""+(Score/10).ToString("F2")+" KM" , "txt_white");
+				GUI.Label(new Rect(700, 390, 200, 100), (Score/10).ToString("F2")+" KM" , "txt_white");
 				
 				if(GUI.Button (new Rect(230, 625, 350, 55), string.Empty, "btn_mainmenu"))
 				{
