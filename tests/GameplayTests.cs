@@ -14,7 +14,7 @@ public class GameplayTests : Play {
 	[InlineData(1, "Camaro")]
 	[InlineData(2, "Lamborgini")]
 	[InlineData(3, "Ferrari")]
-	public void J7_ChosenCarStartsAtTheLine (int car, string name) {
+	public void ChosenCarStartsAtTheLine (int car, string name) {
 		PlayerPrefs.SetInt("Highscore", 121500);
 		PlayerPrefs.SetFloat("High Distance", 90);
 		Race(car);
@@ -22,7 +22,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J8_CountdownThenPlay () {
+	public void CountdownThenPlay () {
 		Menu();
 		Do("click", "click btn_play", "click btn_race");
 		List<string> shown = new List<string>();
@@ -36,7 +36,7 @@ public class GameplayTests : Play {
 
 	// Score ticks of 10 (near misses add 100); distance is play time / 10; full speed shows 250 with 12 bars.
 	[Fact]
-	public void J9_HudCountsScoreDistanceAndSpeed () {
+	public void HudCountsScoreDistanceAndSpeed () {
 		Race(1);
 		List<int> ticks = new List<int>();
 		int last = Stage.ScoreInt;
@@ -49,7 +49,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J10_RoadSegmentsKeepTheirChainAsTheyRecycle () {
+	public void RoadSegmentsKeepTheirChainAsTheyRecycle () {
 		Race(1);
 		float first = GameObject.Find("Paket1").transform.position.z;
 		bool recycled = false;
@@ -64,7 +64,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J11_TrafficSpawnsByLaneMovesAndIsRemoved () {
+	public void TrafficSpawnsByLaneMovesAndIsRemoved () {
 		Race(1);
 		float[] speeds = { -28, -27, -22, -20 };
 		Dictionary<GameObject, float> z = new Dictionary<GameObject, float>();
@@ -104,7 +104,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J12_ArrowsSteerBetweenTheLaneLimitsWithYawAndRoll () {
+	public void ArrowsSteerBetweenTheLaneLimitsWithYawAndRoll () {
 		Race(1);
 		Input.SetKey(KeyCode.RightArrow, true);
 		Frames(1.5f, () => {});
@@ -124,7 +124,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J13_BrakeSlowsTiltsAndDropsThePitch () {
+	public void BrakeSlowsTiltsAndDropsThePitch () {
 		Race(1);
 		Do("wait 5");
 		float pitch = Get<AudioSource>("CarSound").pitch;
@@ -139,7 +139,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J14_EnginePitchClimbsThroughSixGearShifts () {
+	public void EnginePitchClimbsThroughSixGearShifts () {
 		Race(1);
 		AudioSource engine = Get<AudioSource>("CarSound");
 		float last = engine.pitch;
@@ -153,7 +153,7 @@ public class GameplayTests : Play {
 	// The boost is charged after 30 s of play, lasts 10 s, then charges again, and the speed comes
 	// back to 250.
 	[Fact]
-	public void J15_NosChargesThenBoostsForTenSeconds () {
+	public void NosChargesThenBoostsForTenSeconds () {
 		Race(1);
 		Renderer button = Get<Renderer>("NOS");
 		float mask = GameObject.Find("Masking").transform.position.y;
@@ -191,7 +191,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J16_TouchButtonsActLikeTheKeys () {
+	public void TouchButtonsActLikeTheKeys () {
 		Race(1);
 		Do("touch NOS");
 		Assert.False(global::Car.isNOS);
@@ -210,7 +210,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J17_NearMissAddsAHundredAndShowsCombo () {
+	public void NearMissAddsAHundredAndShowsCombo () {
 		Race(1);
 		int score = 0;
 		Until(() => { bool hit = CarColl.combo > 0; if (!hit) score = Stage.ScoreInt; return hit; }, 20);
@@ -224,7 +224,7 @@ public class GameplayTests : Play {
 	[Theory]
 	[InlineData(0, 0f)]
 	[InlineData(999999, 999f)]
-	public void J18_CrashShowsTheResultAndKeepsTheBetterRecord (int savedScore, float savedDistance) {
+	public void CrashShowsTheResultAndKeepsTheBetterRecord (int savedScore, float savedDistance) {
 		PlayerPrefs.SetInt("Highscore", savedScore);
 		PlayerPrefs.SetFloat("High Distance", savedDistance);
 		Race(1);
@@ -250,7 +250,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J19_PauseStopsPlayUntilContinue () {
+	public void PauseStopsPlayUntilContinue () {
 		Race(1);
 		Do("wait 6", "click btn_pause");
 		int score = Stage.ScoreInt;
@@ -270,7 +270,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J20_OptionSlidersSetTheVolumes () {
+	public void OptionSlidersSetTheVolumes () {
 		Race(1);
 		Do("click btn_pause", "click btn_option");
 		Assert.True(Drawn("horizontalslider", "1"));
@@ -285,7 +285,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J21_ManualCarDrivesByWheelTorqueUpTo300 () {
+	public void ManualCarDrivesByWheelTorqueUpTo300 () {
 		Race(1);
 		ManualCar manual = GameObject.FindGameObjectsWithTag("ManualCar")[0].GetComponent<ManualCar>();
 		Do("wait 3");
@@ -306,7 +306,7 @@ public class GameplayTests : Play {
 	}
 
 	[Fact]
-	public void J22_CenterOnChildrenMovesOnlyTheParent () {
+	public void CenterOnChildrenMovesOnlyTheParent () {
 		GameObject parent = new GameObject("parent");
 		GameObject a = new GameObject("a"), b = new GameObject("b");
 		a.transform.parent = parent.transform;

@@ -9,7 +9,7 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J1_TitleOpensMenuOnClickAndEscapeQuits () {
+	public void TitleOpensMenuOnClickAndEscapeQuits () {
 		Menu();
 		Assert.NotNull(GameObject.Find("BGOpening"));
 		Do("click");
@@ -21,7 +21,7 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J2_MenuHidesTutorialPagesAndEscapeQuits () {
+	public void MenuHidesTutorialPagesAndEscapeQuits () {
 		Menu();
 		Do("click", "click btn_tutorial");
 		Assert.Equal(1, PagesShown());
@@ -33,7 +33,7 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J3_SelectionShowsRecordsLocksAndReturns () {
+	public void SelectionShowsRecordsLocksAndReturns () {
 		PlayerPrefs.SetInt("Highscore", 5000);
 		PlayerPrefs.SetFloat("High Distance", 12.5f);
 		Menu();
@@ -59,7 +59,7 @@ public class MenuTests : Play {
 	[InlineData(3, 130000, 95f, true)]
 	[InlineData(2, 90000, 50f, false)]
 	[InlineData(2, 81000, 60f, true)]
-	public void J3_RaceLoadsGameplayOnlyForAnUnlockedCar (int car, int score, float distance, bool unlocked) {
+	public void RaceLoadsGameplayOnlyForAnUnlockedCar (int car, int score, float distance, bool unlocked) {
 		PlayerPrefs.SetInt("Highscore", score);
 		PlayerPrefs.SetFloat("High Distance", distance);
 		Menu();
@@ -71,7 +71,7 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J4_TutorialShowsOnePageOfSix () {
+	public void TutorialShowsOnePageOfSix () {
 		Menu();
 		Do("click", "click btn_tutorial");
 		Assert.True(Get<SpriteRenderer>("BGTut1").enabled);
@@ -88,7 +88,7 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J5_CreditsTakeAClickOnlyAfterFiveSeconds () {
+	public void CreditsTakeAClickOnlyAfterFiveSeconds () {
 		Menu();
 		Do("click", "click btn_credit");
 		Assert.NotNull(GameObject.Find("BGCredit"));
@@ -100,7 +100,10 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void J6_RecordsAreSeededThenReadAfterARestart () {
+	public void RecordsAreSeededThenReadAfterARestart () {
+		// A fresh start: no race has set the scores yet.
+		Stage.ScoreInt = 0;
+		Stage.TotalDistance = 0;
 		Menu();
 		Assert.Equal(new[] { "Highscore=0", "High Distance=0" }, File.ReadAllLines(PlayerPrefs.path));
 		File.WriteAllLines(PlayerPrefs.path, new[] { "Highscore=4200", "High Distance=3.5" });
